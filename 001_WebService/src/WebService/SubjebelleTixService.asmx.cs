@@ -222,7 +222,7 @@ namespace SubjebelleTix.WebService
                         if (a.Code != "SubjectIdentifier.SIEBEL")
                             continue;
 
-                        calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt s = calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt.VratitSubjekt(calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt.IdentCodeType.SIEBEL, a.Value, null);
+                        calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt s = calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt.VratitSubjekt(calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt.IdentCodeType.Infoklient, a.Value, null);
                         if (s != null)
                         {
                             if (groupTypeCodeList != null && groupTypeCodeList.Length > 0)
@@ -309,7 +309,7 @@ namespace SubjebelleTix.WebService
                         if (a.Code != "SubjectIdentifier.SIEBEL")
                             continue;
 
-                        calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt s = calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt.VratitSubjekt(calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt.IdentCodeType.SIEBEL, a.Value, null);
+                        calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt s = calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt.VratitSubjekt(calvoLia.LimitMachine.LimitMachineBLL.ZakladniSubjekt.IdentCodeType.Infoklient, a.Value, null);
                         if (s != null)
                         {
                             switch (relationshipDirectionCode)

@@ -359,7 +359,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 				}
 
 				m_eStavLimitu = (Limit.StavLimitu) oReader.GetInt32(VratPoradiSloupce(H_S_STAV_ID, oColumnsMap));
-				m_eStav = m_eStavLimitu == Limit.StavLimitu.Zrusen ? StavObjektu.Zruseny : StavObjektu.Nezruseny;
+				m_eStav = m_eStavLimitu == Limit.StavLimitu.Zrusen ? StavObjektu.Neaktivni : StavObjektu.Aktivni;
 
 				NactiSysDataObjektu(oReader, oColumnsMap);
 			} 

@@ -218,7 +218,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 
         static ZakladniSubjekt()
         {
-            ZakladniSubjekt.SubjectDirectoryService = Utils.CreateSubjectDirectorytService();
+            ZakladniSubjekt.SubjectDirectoryService = calvoLia.LimitMachine.WebService.Utils.CreateSubjectDirectorytService();
         }
         #endregion
 

@@ -258,6 +258,8 @@ namespace SubjebelleTix.Base.ExternalInterface
 
         public static void CreateTask_Relation(VazbaSubjektSubjekt vazba, RelationAction action)
         {
+            if (!AllowRelationTask(vazba)) return;
+
             string text = "";
 
             string url;

@@ -302,7 +302,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 			}
 
 			m_eStavNavrhu = (StavNavrhu)oReader.GetInt32(VratPoradiSloupce(H_S_STAV_ID,oColumnsMap ));
-			m_eStav = m_eStavNavrhu == StavNavrhu.Zrusen ? StavObjektu.Zruseny : StavObjektu.Standard;
+			m_eStav = m_eStavNavrhu == StavNavrhu.Zrusen ? StavObjektu.Neaktivni : StavObjektu.Aktivni;
 
 			NactiSysDataObjektu(oReader,oColumnsMap);
 		}

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.OracleClient;
 using System.Collections;
 using System.Collections.Generic;
-using DBLib;
 using calvoLia.LimitMachine.LimitMachineBLL;
 
 

@@ -78,6 +78,13 @@ namespace calvoLia.LimitMachine.LimitMachineBLL{
 				throw new System.ApplicationException(message, theException);
 			}
 		}
+		protected override void  GetReaderParam(out string strView, out string strPodminka, out string strRazeni)
+		{
+			strView = OBJ_TYPE;
+			strPodminka = H_S_SYSTEMOVA_INFORMACE_ID + "=" + m_nSystemovaInformaceId;
+			strRazeni = null;
+		}
+		
 		private static ArrayList VratitSeznam(System.String strPodminka, System.String strRazeni, OracleTransaction oTran)
 		{
 			return VratitSeznam(OBJ_TYPE, strPodminka, strRazeni, new NactiDataObjektuDelegate(NactiDataObjektu), oTran);

@@ -1,0 +1,1 @@
+<%@ WebService Class="SubjebelleTix.WebService.SubjebelleTixService, SubjebelleTix.WebService" %>
