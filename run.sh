@@ -101,6 +101,7 @@ case "${1:-}" in
         build
         database fresh
         host
+        trap stop EXIT
         dotnet test tests/Tests.csproj --no-build -nologo
         ;;
     start)
