@@ -53,6 +53,21 @@ namespace cz.belletix.isor.Frame
                 throw new ConfigurationErrorsException("Connection string \"LimitMachine\" is missing.");
             return new NpgsqlConnection(settings.ConnectionString);
         }
+
+        /// <summary>Runs an INSERT with the values as @p0, @p1, ... (null as NULL); gives back what it returns.</summary>
+        internal static object Record(string sql, params object[] values)
+        {
+            using (var connection = (NpgsqlConnection)GetConnectionDB())
+            {
+                connection.Open();
+                using (var command = new NpgsqlCommand(sql, connection))
+                {
+                    for (int i = 0; i < values.Length; i++)
+                        command.Parameters.AddWithValue("p" + i, values[i] ?? DBNull.Value);
+                    return command.ExecuteScalar();
+                }
+            }
+        }
     }
 }
 
@@ -98,27 +113,11 @@ namespace RM
             string urlType, string url, DateTime deadline, int noticeDays, int warningDays, int reportDays,
             out int taskId)
         {
-            using (var connection = (NpgsqlConnection)cz.belletix.isor.Frame.Db.GetConnectionDB())
-            {
-                connection.Open();
-                using (var command = new NpgsqlCommand(
-                    "INSERT INTO host.task (task_definition, text, object_type, object_id, url_type, url, deadline, notice_days, warning_days, report_days, user_name) " +
-                    "VALUES (@def, @text, @otype, @oid, @utype, @url, @deadline, @notice, @warning, @report, @user) RETURNING task_id", connection))
-                {
-                    command.Parameters.AddWithValue("def", (object)taskDefinition ?? DBNull.Value);
-                    command.Parameters.AddWithValue("text", (object)text ?? DBNull.Value);
-                    command.Parameters.AddWithValue("otype", (object)objectType ?? DBNull.Value);
-                    command.Parameters.AddWithValue("oid", objectId);
-                    command.Parameters.AddWithValue("utype", (object)urlType ?? DBNull.Value);
-                    command.Parameters.AddWithValue("url", (object)url ?? DBNull.Value);
-                    command.Parameters.AddWithValue("deadline", deadline);
-                    command.Parameters.AddWithValue("notice", noticeDays);
-                    command.Parameters.AddWithValue("warning", warningDays);
-                    command.Parameters.AddWithValue("report", reportDays);
-                    command.Parameters.AddWithValue("user", cz.belletix.isor.Frame.UserIdentity.Current.Name);
-                    taskId = Convert.ToInt32(command.ExecuteScalar());
-                }
-            }
+            taskId = Convert.ToInt32(cz.belletix.isor.Frame.Db.Record(
+                "INSERT INTO host.task (task_definition, text, object_type, object_id, url_type, url, deadline, notice_days, warning_days, report_days, user_name) " +
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10) RETURNING task_id",
+                taskDefinition, text, objectType, objectId, urlType, url, deadline, noticeDays, warningDays, reportDays,
+                cz.belletix.isor.Frame.UserIdentity.Current.Name));
         }
     }
 }

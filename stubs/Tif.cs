@@ -3,7 +3,6 @@
 // (stubs/host.sql) of the project's database (connection string "LimitMachine").
 using System;
 using System.Xml;
-using Npgsql;
 
 namespace TIFQueueProcessor
 {
@@ -19,25 +18,11 @@ namespace TIFQueueProcessor
         public static void EnqueueMessage(string messageKey, string system, string app, string version,
             string operation, int objectId, TIFEntityType entityType, XmlDocument message, string userName)
         {
-            using (var connection = (NpgsqlConnection)cz.belletix.isor.Frame.Db.GetConnectionDB())
-            {
-                connection.Open();
-                using (var command = new NpgsqlCommand(
-                    "INSERT INTO host.tif_message (message_key, system, app, version, operation, object_id, entity_type, message, user_name) " +
-                    "VALUES (@key, @system, @app, @version, @operation, @oid, @etype, @message, @user)", connection))
-                {
-                    command.Parameters.AddWithValue("key", (object)messageKey ?? DBNull.Value);
-                    command.Parameters.AddWithValue("system", (object)system ?? DBNull.Value);
-                    command.Parameters.AddWithValue("app", (object)app ?? DBNull.Value);
-                    command.Parameters.AddWithValue("version", (object)version ?? DBNull.Value);
-                    command.Parameters.AddWithValue("operation", (object)operation ?? DBNull.Value);
-                    command.Parameters.AddWithValue("oid", objectId);
-                    command.Parameters.AddWithValue("etype", entityType.ToString());
-                    command.Parameters.AddWithValue("message", message == null ? (object)DBNull.Value : message.OuterXml);
-                    command.Parameters.AddWithValue("user", (object)userName ?? DBNull.Value);
-                    command.ExecuteNonQuery();
-                }
-            }
+            cz.belletix.isor.Frame.Db.Record(
+                "INSERT INTO host.tif_message (message_key, system, app, version, operation, object_id, entity_type, message, user_name) " +
+                "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8)",
+                messageKey, system, app, version, operation, objectId, entityType.ToString(),
+                message == null ? null : message.OuterXml, userName);
         }
     }
 }
