@@ -194,26 +194,7 @@ namespace System.Data.OracleClient
         public DbType DbType
         {
             get { return m_eDbType; }
-            set
-            {
-                m_eDbType = value;
-                switch (value)
-                {
-                    case DbType.String:
-                    case DbType.AnsiString: OracleType = OracleType.VarChar; break;
-                    case DbType.StringFixedLength:
-                    case DbType.AnsiStringFixedLength: OracleType = OracleType.Char; break;
-                    case DbType.Int16:
-                    case DbType.Int32: OracleType = OracleType.Int32; break;
-                    case DbType.Int64:
-                    case DbType.Decimal:
-                    case DbType.VarNumeric: OracleType = OracleType.Number; break;
-                    case DbType.Single: OracleType = OracleType.Float; break;
-                    case DbType.Double: OracleType = OracleType.Double; break;
-                    case DbType.Date:
-                    case DbType.DateTime: OracleType = OracleType.DateTime; break;
-                }
-            }
+            set { m_eDbType = value; }
         }
 
         /// <summary>Lower-case name without a ':' or '@' prefix: the PostgreSQL argument/column name.</summary>
@@ -416,19 +397,6 @@ namespace System.Data.OracleClient
             CheckConnection();
             string[] name = SplitName(CommandText);
 
-            // PostgreSQL types of the arguments not typed by DeriveParameters, for explicit casts
-            Hashtable htTypes = null;
-            foreach (OracleParameter p in m_oParams)
-            {
-                if (p.IsInput && p.m_strPgType == null)
-                {
-                    htTypes = new Hashtable();
-                    foreach (object[] arg in OracleCommandBuilder.ReadArguments(Connection, CurrentTransaction(), name[0], name[1]))
-                        htTypes[arg[0]] = arg[2];
-                    break;
-                }
-            }
-
             StringBuilder sql = new StringBuilder("SELECT * FROM ");
             if (name[0] != null)
                 sql.Append(name[0]).Append('.');
@@ -445,12 +413,11 @@ namespace System.Data.OracleClient
                         hasCursor = true;
                     if (!p.IsInput)
                         continue;
-                    string pgType = p.m_strPgType ?? (htTypes == null ? null : (string)htTypes[p.PgName]);
                     if (i > 0)
                         sql.Append(", ");
                     sql.Append(p.PgName).Append(" => @p").Append(i);
-                    if (pgType != null)
-                        sql.Append("::").Append(pgType);
+                    if (p.m_strPgType != null)
+                        sql.Append("::").Append(p.m_strPgType);
                     cmd.Parameters.AddWithValue("p" + i, p.BindValue());
                     i++;
                 }
