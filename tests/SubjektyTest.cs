@@ -120,7 +120,8 @@ namespace LimitMachine.Tests
 
             Assert.True(VazbaSubjektSubjekt.OverVazbuMeziSubjekty(a.SubjektId, c.SubjektId, null, 2));
             Assert.False(VazbaSubjektSubjekt.OverVazbuMeziSubjekty(a.SubjektId, c.SubjektId, null, 1));
-            Assert.False(VazbaSubjektSubjekt.OverVazbuMeziSubjekty(a.SubjektId, c.SubjektId, new ArrayList { 3 }, 2));
+            Assert.True(VazbaSubjektSubjekt.OverVazbuMeziSubjekty(a.SubjektId, c.SubjektId, new ArrayList { 2 }, 2));
+            Assert.False(VazbaSubjektSubjekt.OverVazbuMeziSubjekty(a.SubjektId, c.SubjektId, new int[] { 3 }, 2));
             Assert.False(VazbaSubjektSubjekt.OverVazbuMeziSubjekty(a.SubjektId, c.SubjektId, new ArrayList(), 2));
         }
     }

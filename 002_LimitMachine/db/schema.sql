@@ -1184,13 +1184,16 @@ INSERT INTO data.zakladnisubjekt (
     (1003, 'Gama Obchod s.r.o.',  7003, NULL,    NULL,  NULL,    'Gama Obchod s.r.o.',  NULL,         '33333333', NULL,
      1, 1, localtimestamp, 0, localtimestamp, 0, localtimestamp),
     (1004, 'Jan Novák',           7004, NULL,    'Jan', 'Novák', NULL,                  '7001011234', NULL,       '1970-01-01',
-     0, 1, localtimestamp, 0, localtimestamp, 0, localtimestamp);
+     0, 1, localtimestamp, 0, localtimestamp, 0, localtimestamp),
+    (1005, 'Beta Původní s.r.o.', 7005, NULL,    NULL,  NULL,    'Beta Původní s.r.o.', NULL,         NULL,       NULL,
+     1, 0, localtimestamp, 0, localtimestamp, 0, localtimestamp);
 
 INSERT INTO data.suzel (suzelid, suzeltypid, localid) VALUES
     (101, 1, 1001),
     (102, 1, 1002),
     (103, 1, 1003),
-    (104, 1, 1004);
+    (104, 1, 1004),
+    (105, 1, 1005);
 
 -- limit figures of the production systems for the sample subjects
 INSERT INTO data.limitinfo (suzelid, produkcnisystemid, typlimituid, limit_czk, cc_czk, nc_czk, datum) VALUES

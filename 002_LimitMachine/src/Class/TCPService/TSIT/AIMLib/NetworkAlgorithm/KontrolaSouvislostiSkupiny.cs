@@ -158,12 +158,15 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 				}
 				else
 				{
+					ano = false;
 					IEnumerator enumerator = typyVazeb.GetEnumerator();
 					if(enumerator != null)
 					{
 						while(enumerator.MoveNext())
 						{
 							object typVazby = enumerator.Current;
+							if(vazba.TypVazbyId.Equals(typVazby))
+								ano = true;
 						}
 					}
 					else
