@@ -60,9 +60,12 @@ namespace LimitMachine.Tests
         [Fact]
         public void ZrusenyLimit_NeniPlatnyANeniMeziNezrusenymi()
         {
-            ZadanyLimit limit = new ZadanyLimit(UzelSkupiny(), DateTime.Today, DateTime.Today, Limit.StavLimitu.Zrusen);
+            ZadanyLimit limit = new ZadanyLimit(UzelSkupiny(), DateTime.Today, DateTime.Today, Limit.StavLimitu.Schvalen);
             limit.Ulozit(null);
-            Assert.False(new Limit(limit.LimitId, null).IsValid);
+            limit.Zrusit(null);
+            Limit nacteny = new Limit(limit.LimitId, null);
+            Assert.Equal(Limit.StavLimitu.Zrusen, nacteny.Stav);
+            Assert.False(nacteny.IsValid);
             Assert.Empty(Limit.VratitSeznam(true, "LIMITID=" + limit.LimitId, null));
         }
 

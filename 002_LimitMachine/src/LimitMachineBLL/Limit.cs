@@ -288,6 +288,8 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 
 		public void Zrusit(OracleTransaction oTran)
 		{
+			m_eStavLimitu = Limit.StavLimitu.Zrusen;
+			Ulozit(oTran);
 		}
 
 		/// <summary>Metoda provádí jednoduchou kontrrolu, zda datumy OD a DO nejsou přehozeny
