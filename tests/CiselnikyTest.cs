@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Reflection;
 using calvoLia.LimitMachine.LimitMachineBLL;
 using Xunit;
 
@@ -21,6 +22,20 @@ namespace LimitMachine.Tests
             for (int i = 1; i < typyVazeb.Count; i++)
                 Assert.True(((TypVazbySS)typyVazeb[i - 1]).Nazev.CompareTo(((TypVazbySS)typyVazeb[i]).Nazev) <= 0);
             Assert.Equal(2, TypVazbySS.VratitTypVazbySS("OWNER").TypVazbySSId);
+
+            // důvod vazby je povinný pouze pro objektový záměr: typ bez něj se načte také
+            MethodInfo obnovit = typeof(TypVazbySS).GetMethod("RefreshData", BindingFlags.Static | BindingFlags.NonPublic);
+            Pomoc.Dotaz("INSERT INTO data.typvazbyss (typvazbyssid, duvodvazbymsid, code, nazev) VALUES (99, NULL, 'BEZDUVODU', 'Bez důvodu') RETURNING typvazbyssid");
+            try
+            {
+                obnovit.Invoke(null, null);
+                Assert.Equal(0, TypVazbySS.VratitTypVazbySS("BEZDUVODU").DuvodVazbyMSId);
+            }
+            finally
+            {
+                Pomoc.Dotaz("DELETE FROM data.typvazbyss WHERE typvazbyssid = 99 RETURNING typvazbyssid");
+                obnovit.Invoke(null, null);
+            }
 
             Assert.Equal("CZ", Country.VratitCountry(Country.VratitCountry("CZ").CountryId).Kod);
             Assert.NotEmpty(Country.VratitSeznam(true));

@@ -29,6 +29,11 @@ namespace LimitMachine.Tests
             nacteny = new NavrhPrvekMS(navrh.NavrhId, null);
             Assert.Equal(NavrhPrvekMS.StavNavrhu.Zrusen, nacteny.Stav);
             Assert.False(nacteny.IsValid);
+
+            // návrh z půlnoci následujícího dne do dnešního dne nepatří
+            Pomoc.Dotaz("UPDATE data.navrhprvekms SET createdat = current_date + 1 WHERE " + podminka + " RETURNING navrhid");
+            Assert.Empty(NavrhPrvekMS.VratitSeznam(DateTime.Today, DateTime.Today, podminka, null, null));
+            Assert.Single(NavrhPrvekMS.VratitSeznam(DateTime.Today.AddDays(1), DateTime.Today.AddDays(1), podminka, null, null));
         }
 
         [Fact]

@@ -75,6 +75,10 @@ namespace LimitMachine.Tests
             skupina.OdstranitPrvek(b.SubjektId, null);
             Assert.False(skupina.ObsahujePrvek(b, null));
             Assert.False(MnozinovySubjekt.OveritVazby(skupina.TypMnoziny, new ArrayList(skupina.VratitSeznamVazeb(true, null, null, null))));
+            ArrayList desetinne = new ArrayList();
+            foreach (float f in new float[] { 10.1f, 20.2f, 69.7f })
+                desetinne.Add(new MnozinovySubjektVazba(skupina.SubjektId, a.SubjektId) { SilaVazby = f });
+            Assert.True(MnozinovySubjekt.OveritVazby(skupina.TypMnoziny, desetinne));
 
             Essk jina = Pomoc.NovaSkupina(Pomoc.Jmeno("Cela"));
             jina.PridatPrvek(b, 100, 0, 0, null);
@@ -93,6 +97,7 @@ namespace LimitMachine.Tests
         {
             Assert.True(Essk.OverPodilyVeSkupine(new float[] { 60, 40 }));
             Assert.True(Essk.OverPodilyVeSkupine(new float[] { 0, 0 }));
+            Assert.True(Essk.OverPodilyVeSkupine(new float[] { 0.1f, 84.2f, 15.7f }));
             Assert.False(Essk.OverPodilyVeSkupine(new float[] { 60 }));
         }
 

@@ -56,7 +56,7 @@ CREATE TABLE data.duvodvazbyms (
 
 CREATE TABLE data.typvazbyss (
     typvazbyssid   integer PRIMARY KEY,
-    duvodvazbymsid integer NOT NULL REFERENCES data.duvodvazbyms,
+    duvodvazbymsid integer REFERENCES data.duvodvazbyms,
     code           text    NOT NULL UNIQUE,
     nazev          text    NOT NULL,
     stav           integer NOT NULL DEFAULT 1

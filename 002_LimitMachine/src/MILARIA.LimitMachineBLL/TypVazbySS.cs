@@ -56,7 +56,8 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 			try
 			{
 				m_nTypVazbySSId = oReader.GetInt32(VratPoradiSloupce(H_S_TYP_VAZBY_SS_ID, oColumnsMap));
-				m_nDuvodVazbyMSId = oReader.GetInt32(VratPoradiSloupce(H_S_DUVOD_VAZBY_MS_ID, oColumnsMap));
+				if (!oReader.IsDBNull(VratPoradiSloupce(H_S_DUVOD_VAZBY_MS_ID, oColumnsMap)))
+					m_nDuvodVazbyMSId = oReader.GetInt32(VratPoradiSloupce(H_S_DUVOD_VAZBY_MS_ID, oColumnsMap));
 				m_strNazev = oReader.GetString(VratPoradiSloupce(H_S_NAZEV, oColumnsMap));
 				m_strKod = oReader.GetString(VratPoradiSloupce(H_S_KOD, oColumnsMap));
 

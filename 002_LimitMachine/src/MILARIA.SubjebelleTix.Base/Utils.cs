@@ -31,9 +31,11 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 			DateTime dtOd, DateTime dtDo)
 		{
 			System.Text.StringBuilder sb = new System.Text.StringBuilder(strSloupec);
-			sb.Append(" BETWEEN ");
+			sb.Append(" >= ");
 			sb.Append(string.Format("to_date('{0}','DD.MM.YYYY')",dtOd.ToString("dd.MM.yyyy")));
 			sb.Append(" AND ");
+			sb.Append(strSloupec);
+			sb.Append(" < ");
 			sb.Append(string.Format("to_date('{0}','DD.MM.YYYY')",dtDo.ToString("dd.MM.yyyy")));
 			return sb.ToString();
 		}

@@ -717,7 +717,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
         sbPodminka.Append("=");
         sbPodminka.Append(Convert.ToInt32(DbData.StavObjektu.Aktivni).ToString());
 
-        oReader = ExecuteReader(oConn, "MNOZINOVYSUBJEKTVAZBA", sbPodminka.ToString(), null, null);
+        oReader = ExecuteReader(oConn, "MNOZINOVYSUBJEKTVAZBA", sbPodminka.ToString(), null, oTran);
         if (oReader.HasRows)
           return true;
         else
@@ -1003,7 +1003,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
           fCelkem += oVazba.SilaVazby;
         }
 
-        if (fCelkem != 0 && fCelkem != 100)
+        if (fCelkem != 0 && Math.Abs(fCelkem - 100) > 0.001)
         {
           bResult = false;
         }

@@ -176,7 +176,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 			for (int i = 0; i < count; i++)
 				soucet += float.Parse ( podily.GetValue(i).ToString() );
 
-			if ( (soucet == 100) || (soucet == 0) ) ok = true;
+			if ( (Math.Abs(soucet - 100) <= 0.001) || (soucet == 0) ) ok = true;
 			
 			return ok;
 
