@@ -1,6 +1,6 @@
 // Stand-in for the bank's Subject Directory server (a SOAP service of the bank, not reachable here).
 // It answers the five operations LimitMachine calls from the data file of subjects named by the
-// setting SubjectDirectory.DataFile, with the very types of the project's client proxy (UpcSD/Reference.cs).
+// setting SubjectDirectory.DataFile, with the very types of the project's client proxy (002_LimitMachine/src/SubjebelleTix.Base/SubjectDirectoryService/Reference.cs).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
