@@ -197,11 +197,11 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 			VytvorUzly(subjekt1, typyVazeb); 
 			VytvorUzly(subjekt2, typyVazeb);
 
-			// uzly v grafu jsou buď nevytvoøeny (hodnota null), vytvorene ale neprozkoumane (hodnota -1) nebo prozkoumane,
+			// uzly v grafu jsou buď nevytvořeny (hodnota null), vytvorene ale neprozkoumane (hodnota -1) nebo prozkoumane,
 			// ktere v sobe nesou hodnotu urciujici vzdalenost k pocatecnimu bodu v grafu (vyssi hodnota - vetsi vzdalenost,
 			// 0 je v pocatecnim bode)
 			
-			// procházení do šíøky
+			// procházení do šířky
 			NastavPocatecniUzel(subjekt1);
 			while(fronta.Count > 0)  
 			{
@@ -209,14 +209,14 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 				// vyjmutí prvního prvku
 				fronta.RemoveAt(0);
 			
-				ICollection sousedniUzly = VratitSousedniUzly(vrchol, typyVazeb) ;  // vrací seznam ID objektù, v pøípadì chyby nikdy nevrací null
+				ICollection sousedniUzly = VratitSousedniUzly(vrchol, typyVazeb) ;  // vrací seznam ID objektů, v případě chyby nikdy nevrací null
 
-				// hledáme všechny nevytvoøené vrcholy v grafu
+				// hledáme všechny nevytvořené vrcholy v grafu
 				foreach(int novyUzel in sousedniUzly)  // procházíme všechny osoby napojene na aktuální pres všeechny možné vazby
 				{
 					// hodnota uzlu
 					int hodnota = VratHodnotuUzlu(novyUzel);
-					if(hodnota == -1) // pokud uzel neni vytvoøen, vytvorime ho
+					if(hodnota == -1) // pokud uzel neni vytvořen, vytvorime ho
 					{
 						int novaHodnota = VratHodnotuUzlu(vrchol) + 1; // hodnota dalsiho uzlu bude na o jeden vetsi
 						PridejUzelDoFronty(novyUzel);

@@ -320,7 +320,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 		#region ..Instance methods..
 		
 		/// <summary>Metoda naplní parametry potřebné pro získání dat třídy ze zdroje dat. </summary>
-		/// <param name="strView">Název pohledu, ze kterého jsou in					formace získávány </param>
+		/// <param name="strView">Název pohledu, ze kterého jsou informace získávány </param>
 		/// <param name="strPodminka">Podmínka, mocí které jsou získávány jen některé záznamy ze zdroje.</param>
 		/// <param name="strRazeni">řazení záznamů</param>
 		protected override void GetReaderParam(out string strView,out string strPodminka, out string strRazeni)

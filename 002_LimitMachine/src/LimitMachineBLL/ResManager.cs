@@ -4,14 +4,14 @@ using System.Resources;
 using System.Threading;
 namespace calvoLia.LimitMachine.LimitMachineBLL{
 	
-	/// <summary>Zajiš^ŕuje pro™ítání hlášek a dalších textového obsahu z resources objektu
-	/// global resource file pou§ívá názvy:
+	/// <summary>Zajišťuje pročítání hlášek a dalších textového obsahu z resources objektu
+	/// global resource file používá názvy:
 	/// ExceptionMessages.resx
 	/// ConfirmMessages.resx
 	/// ErrorMessages.resx
 	/// 
-	/// Va§e projektová resource file m½§e být pojmenována singular_ slovo v plurálu .resx
-	/// a obsahovat polo§ky se stejnými názvy soubor stejnými názvy jako polo§ky v ostatních
+	/// Vaše projektová resource file může být pojmenována singular_ slovo v plurálu .resx
+	/// a obsahovat položky se stejnými názvy soubor stejnými názvy jako položky v ostatních
 	/// resx souborech
 	/// </summary>
 	public class ResManager

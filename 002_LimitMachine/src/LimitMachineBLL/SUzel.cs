@@ -41,7 +41,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL{
 		
 		protected int m_nUzelId;
 		protected System.String m_strKod = "";
-		// kod odpovi­ídající suzel.kod
+		// kod odpovídající suzel.kod
 		protected System.String m_strNazev = "";
 		protected UzelTyp m_eUzelTyp;
 		protected int m_nObjektId;

@@ -148,9 +148,9 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 
 		public static ArrayList VratitSeznamVazebSVlastniky(ZakladniSubjekt oSubjekt, OracleTransaction oTran)
 		{
-			//Význam názvu promìnných není zcela zásadní, záleží na pohledu: 
-			//kdo je v roli podøízeného (zde oSubjekt) a kdo v roli nadøízeného (vlastník)
-			//Vyhledávají se všechny vazby, kde je oSubjekt v roli podøízeného
+			//Význam názvu proměnných není zcela zásadní, záleží na pohledu: 
+			//kdo je v roli podřízeného (zde oSubjekt) a kdo v roli nadřízeného (vlastník)
+			//Vyhledávají se všechny vazby, kde je oSubjekt v roli podřízeného
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			sb.Append(H_S_PODRAZENY_SUBJEKT_ID + "=" + oSubjekt.SubjektId.ToString());
 			sb.Append(" AND ");
@@ -160,9 +160,9 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 
 		public static ArrayList VratitSeznamVazebSUcastmi(ZakladniSubjekt oSubjekt, OracleTransaction oTran)
 		{
-			//Význam názvu promìnných není zcela zásadní, záleží na pohledu: 
-			//kdo je v roli podøízeného (úèastník) a kdo v roli nadøízeného (zde oSubjekt)
-			//Vyhledávají se všechny vazby, kde je oSubjekt v roli nadøízeného
+			//Význam názvu proměnných není zcela zásadní, záleží na pohledu: 
+			//kdo je v roli podřízeného (účastník) a kdo v roli nadřízeného (zde oSubjekt)
+			//Vyhledávají se všechny vazby, kde je oSubjekt v roli nadřízeného
 
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			sb.Append(H_S_NADRAZENY_SUBJEKT_ID + "=" + oSubjekt.SubjektId.ToString());
@@ -175,10 +175,10 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 			ZakladniSubjekt oPodrazenySubjekt,
 			int typVazbyId, OracleTransaction oTran)
 		{
-			//Význam názvu promìnných není zcela zásadní, záleží na pohledu: 
-			//kdo je v roli podøízeného a kdo v roli nadøízeného
-			//Vyhledávají se všechny vazby, kde je oNadrazenySubjekt v roli nadøízeného
-			//a kde je oPodrazenySubjekt v roli podøízeného
+			//Význam názvu proměnných není zcela zásadní, záleží na pohledu: 
+			//kdo je v roli podřízeného a kdo v roli nadřízeného
+			//Vyhledávají se všechny vazby, kde je oNadrazenySubjekt v roli nadřízeného
+			//a kde je oPodrazenySubjekt v roli podřízeného
 
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();
 			sb.Append(H_S_NADRAZENY_SUBJEKT_ID + "=" + 
