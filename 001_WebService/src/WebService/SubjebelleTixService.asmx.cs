@@ -166,7 +166,7 @@ namespace SubjebelleTix.WebService
                         GroupMember gm = new GroupMember();
                         gm.GroupIdentifier = new SubjebelleTix.Base.Model.GroupIdentifier(g.Id);
                         gm.SubjectIdentifier = new SubjebelleTix.Base.Model.SubjectIdentifier("ESSK", p.SubjektId.ToString());
-                        gm.SubjectPortion = (double)p.SilaVazby;
+                        gm.SubjectPortion = p.SilaVazby;
                         gm.VazbaDuvodCode = (p.DuvodVazbyId == 0 ? "" : calvoLia.LimitMachine.LimitMachineBLL.DuvodVazbyMS.VratitDuvodVazbyMS(p.DuvodVazbyId).Kod);
                         gm.MembershipReason = (p.DuvodVazbyId == 0 ? "" : calvoLia.LimitMachine.LimitMachineBLL.DuvodVazbyMS.VratitDuvodVazbyMS(p.DuvodVazbyId).Nazev);
 
@@ -343,7 +343,7 @@ namespace SubjebelleTix.WebService
                                 sr.SuperordinateSubjectIdentifier = new SubjebelleTix.Base.Model.SubjectIdentifier("ESSK", v.NadrazenySubjektId.ToString());
                                 sr.SubordinateSubjectIdentifier = new SubjebelleTix.Base.Model.SubjectIdentifier("ESSK", v.PodrazenySubjektId.ToString());
                                 sr.RelationshipType = TypVazbyTranslate[v.TypVazbyId.ToString()] ?? "UNKNOWN";
-                                sr.Portion = (double)v.Podil;
+                                sr.Portion = v.Podil;
                             }
 
                             subjectRelationshipList[index++] = sr;

@@ -126,8 +126,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL {
         /// <param name="nCountryId">identifikátor země</param>
         /// <returns>instance třídy reprezentující danou zemi</returns>
         public static Country VratitCountry(int nCountryId) {
-            Country retVal = hashId[nCountryId] as Country;
-            return retVal;
+            return hashId[nCountryId] as Country;
         }
 
 
@@ -137,8 +136,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL {
         /// <param name="strKod">kód země</param>
         /// <returns>instance třídy reprezentující danou zemi</returns>
         public static Country VratitCountry(string strKod) {
-            Country retVal = hashKod[strKod] as Country;
-            return retVal;
+            return hashKod[strKod] as Country;
         }
 
         private static void RefreshData() {

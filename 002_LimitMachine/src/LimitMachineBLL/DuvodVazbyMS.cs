@@ -150,8 +150,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL {
         /// <param name="nDuvodVazbyMSId">identifikátor důvodu vazby</param>
         /// <returns>instance třídy reprezentující daný důvod vazby</returns>
         public static DuvodVazbyMS VratitDuvodVazbyMS(int nDuvodVazbyMSId) {
-            DuvodVazbyMS retVal = hashId[nDuvodVazbyMSId] as DuvodVazbyMS;
-            return retVal;
+            return hashId[nDuvodVazbyMSId] as DuvodVazbyMS;
         }
 
 
@@ -161,8 +160,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL {
         /// <param name="strKod">kód důvodu vazby</param>
         /// <returns>instance třídy reprezentující daný důvod vazby</returns>
         public static DuvodVazbyMS VratitDuvodVazbyMS(string strKod) {
-            DuvodVazbyMS retVal = hashKod[strKod] as DuvodVazbyMS;
-            return retVal;
+            return hashKod[strKod] as DuvodVazbyMS;
         }
 
         /// <summary>

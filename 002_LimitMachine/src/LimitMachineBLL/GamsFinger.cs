@@ -159,14 +159,12 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 
 		public static GamsFinger VratitGamsFinger(int nGamsFingerId)
 		{
-			GamsFinger finger = hashId[nGamsFingerId] as GamsFinger;
-			return finger;
+			return hashId[nGamsFingerId] as GamsFinger;
 		}
 
 		public static GamsFinger VratitGamsFinger(string strKod)
 		{
-			GamsFinger finger = hashKod[strKod] as GamsFinger;
-			return finger;
+			return hashKod[strKod] as GamsFinger;
 		}
 
         private static void RefreshData()

@@ -315,12 +315,12 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
       {
         ArrayList oInParams = new ArrayList();
         oInParams.Add(m_nObjektId);
-        oInParams.Add((m_strKod != null && m_strKod.Length > 0) ? (object)m_strKod : null);
+        oInParams.Add((m_strKod != null && m_strKod.Length > 0) ? m_strKod : null);
         oInParams.Add(m_nTypMnozinyId);
         oInParams.Add(m_nCountryOfRiskId);
         oInParams.Add(m_nGamsFingerId);
         oInParams.Add(m_strNazev);
-        oInParams.Add((m_strCoconutCode != null && m_strCoconutCode.Length > 0) ? (object)m_strCoconutCode : null);
+        oInParams.Add((m_strCoconutCode != null && m_strCoconutCode.Length > 0) ? m_strCoconutCode : null);
         oInParams.Add(m_strManagerName);
         oInParams.Add((int)m_eStav);
         oInParams.Add(m_nPrimaryCareLPAM);
@@ -543,8 +543,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
     /// <returns></returns>
     public override ArrayList VratitSeznamPrimychPredku(OracleTransaction oTran)
     {
-      ArrayList oSeznamPredku = new ArrayList(0);
-      return oSeznamPredku;
+      return new ArrayList(0);
     }
 
 
@@ -555,8 +554,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
     /// <returns></returns>
     public override ArrayList VratitSeznamPrimychPotomku(OracleTransaction oTran)
     {
-      ArrayList oSeznamPotomku = new ArrayList(0);
-      return oSeznamPotomku;
+      return new ArrayList(0);
     }
     #endregion
 

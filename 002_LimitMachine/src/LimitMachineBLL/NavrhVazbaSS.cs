@@ -331,8 +331,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
             strPodminka.Append(" AND ");
             strPodminka.Append("STAVID=" + Convert.ToInt32(StavNavrhu.Vlozen));
 
-            ArrayList oSeznam = VratitSeznam(strPodminka.ToString(), NavrhVazbaSS.H_S_NAVRH_ID, null);
-            return oSeznam;
+            return VratitSeznam(strPodminka.ToString(), NavrhVazbaSS.H_S_NAVRH_ID, null);
 		}
 
 		public static ICollection VratitSeznamNevyresenychUcasti(int nSubjektId)
@@ -342,8 +341,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
             strPodminka.Append(" AND ");
             strPodminka.Append("STAVID=" + Convert.ToInt32(StavNavrhu.Vlozen));
 
-            ArrayList oSeznam = VratitSeznam(strPodminka.ToString(), NavrhVazbaSS.H_S_NAVRH_ID, null);
-            return oSeznam;
+            return VratitSeznam(strPodminka.ToString(), NavrhVazbaSS.H_S_NAVRH_ID, null);
 		}
 
 		public static ICollection VratitSeznam(DateTime dtOd, DateTime dtDo, string strPodminka, string strRazeni, OracleTransaction oTran)
@@ -357,9 +355,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 				strbFilter.Append( "(" + strPodminka + ")" );
 			}
 
-			ArrayList oList = VratitSeznam(strbFilter.ToString(), strRazeni, oTran);
-
-			return oList;
+			return VratitSeznam(strbFilter.ToString(), strRazeni, oTran);
 		}
 	}
 }

@@ -238,9 +238,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 				strbFilter.Append( "(" + strPodminka + ")" );
 			}
 
-			ArrayList oList = VratitSeznam( strbFilter.ToString(), strRazeni, oTran );
-
-			return oList;
+			return VratitSeznam( strbFilter.ToString(), strRazeni, oTran );
 		}
 	}
 }

@@ -201,16 +201,12 @@ namespace calvoLia.LimitMachine.LimitMachineBLL{
 		
 		public static ProdukcniSystem VratitProdukcniSystem(int nProdukcniSystemId)
 		{
-			ProdukcniSystem ps = hashId[nProdukcniSystemId] as ProdukcniSystem;
-			
-			return ps;
+			return hashId[nProdukcniSystemId] as ProdukcniSystem;
 		}
 		
 		public static ProdukcniSystem VratitProdukcniSystem(System.String strKod)
 		{
-			ProdukcniSystem ps = hashKod[strKod] as ProdukcniSystem;
-			
-			return ps;
+			return hashKod[strKod] as ProdukcniSystem;
 		}
 		
 		/// <exception cref="System.ApplicationException"></exception>

@@ -151,8 +151,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL{
 		/// </param>
 		internal static DbData NactiDataObjektu(OracleDataReader oReader, Hashtable oColumnsMap)
 		{
-			SUzel uzl = VratitUzel(oReader, oColumnsMap);
-			return uzl;
+			return VratitUzel(oReader, oColumnsMap);
 		}
 		
 		protected override void  GetReaderParam(out string strView, out string strPodminka, out string strRazeni)
@@ -255,8 +254,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL{
 			int nLocalId;
 			VratitObjektId(nUzelId, out eUzelTyp, out nLocalId, oTran);
 			
-			SUzel uzl = VratitUzel(eUzelTyp, nLocalId, oTran);
-			return uzl;
+			return VratitUzel(eUzelTyp, nLocalId, oTran);
 		}
 		
 		/// <summary> Vrací uzel včetně objektu v daném čase.  

@@ -158,9 +158,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
         public static TypLimitu VratitTypLimitu(int nTypLimituId)
         {
             
-            TypLimitu pl = hashId[nTypLimituId] as TypLimitu;
-
-            return pl;
+            return hashId[nTypLimituId] as TypLimitu;
         }
         /// <summary>
         /// Searches for the instance by its kod ind returns it if found.
@@ -172,9 +170,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
         public static TypLimitu VratitTypLimitu(string strKod)
         {
 
-            TypLimitu pl = hashKod[strKod] as TypLimitu;
-
-            return pl;
+            return hashKod[strKod] as TypLimitu;
         }
 
         private static void RefreshData()

@@ -81,14 +81,12 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 
 		public static TypMnoziny VratitTypMnoziny(int nTypMnozinyId)
 		{            
-			TypMnoziny oTypMnoziny = hashId[nTypMnozinyId] as TypMnoziny;
-			return oTypMnoziny;
+			return hashId[nTypMnozinyId] as TypMnoziny;
 		}
 
 		public static TypMnoziny VratitTypMnoziny(string strKod)
 		{            
-			TypMnoziny oTypMnoziny = hashKod[strKod] as TypMnoziny;
-			return oTypMnoziny;
+			return hashKod[strKod] as TypMnoziny;
 		}
 
 		private static void RefreshData()

@@ -97,14 +97,12 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 
 		public static TypVazbySS VratitTypVazbySS(int nTypVazbySSId)
 		{            
-			TypVazbySS oTypVazbySS = hashId[nTypVazbySSId] as TypVazbySS;
-			return oTypVazbySS;
+			return hashId[nTypVazbySSId] as TypVazbySS;
 		}
 
 		public static TypVazbySS VratitTypVazbySS(string strKod)
 		{            
-			TypVazbySS oTypVazbySS = hashKod[strKod] as TypVazbySS;
-			return oTypVazbySS;
+			return hashKod[strKod] as TypVazbySS;
 		}
 
 		private static void RefreshData()

@@ -189,7 +189,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 			sb.Append(" AND ");
 			sb.Append( H_S_TYP_VAZBY_ID + "=" + typVazbyId );
 			sb.Append(" AND ");
-			sb.Append("STAV=" + 1);
+			sb.Append("STAV=" + Convert.ToInt32(StavObjektu.Aktivni));
 
 			ArrayList oVazby = VratitSeznam(sb.ToString(), null, oTran);
 

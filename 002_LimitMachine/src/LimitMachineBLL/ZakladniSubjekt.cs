@@ -490,33 +490,33 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
         */
         public static ArrayList VyhledatSubjekt(SearchMaskType maskType, string mask)
         {
-            var searhMask = new SearchMask();
+            var searchMask = new SearchMask();
 
             switch (maskType)
             {
                 case SearchMaskType.Ic:
-                    searhMask.Code = "IC";
+                    searchMask.Code = "IC";
                     break;
 
                 case SearchMaskType.Rc:
-                    searhMask.Code = H_S_RC;
+                    searchMask.Code = H_S_RC;
                     break;
 
                 case SearchMaskType.Swift:
-                    searhMask.Code = H_S_SWIFT;
+                    searchMask.Code = H_S_SWIFT;
                     break;
 
                 case SearchMaskType.PartnerId:
-                    searhMask.Code = "SIEBEL";
+                    searchMask.Code = "SIEBEL";
                     break;
                 default:
                     throw new NotSupportedException("maskType");
             }
 
-            searhMask.Value = mask;
+            searchMask.Value = mask;
 
             LocalSubjectInfo[] subjects;
-            Status stat = SubjectDirectoryService.SearchLocalSubject(new[] { searhMask}, 2, out subjects);
+            Status stat = SubjectDirectoryService.SearchLocalSubject(new[] { searchMask}, 2, out subjects);
 
             ArrayList subjList = null;
             if (stat.Code == StatusCode.OK && subjects != null && subjects.Length > 0)

@@ -263,7 +263,7 @@ namespace SubjebelleTix.Base.ExternalInterface
             string text = "";
 
             string url;
-            string xxx = GetTaskParameters(vazba, out url);
+            string popisVazby = GetTaskParameters(vazba, out url);
 
             switch (action)
             {
@@ -280,7 +280,7 @@ namespace SubjebelleTix.Base.ExternalInterface
                     throw new ArgumentOutOfRangeException(action.ToString(), action, null);
             }
 
-            text += xxx;
+            text += popisVazby;
 
             int TaskID;
 
