@@ -80,9 +80,9 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 		/// <returns> DbData, vrací se tato základní třída, je ale nastavena na typ podle toho, kterou třídu jsme volali.</returns>
 		internal static DbData NactiDataObjektu (OracleDataReader oReader, Hashtable oColumnsMap)
 		{
-			GamsFinger oLimitType = new GamsFinger ();
-			oLimitType.NactiDataObjektuInternal (oReader, oColumnsMap);
-			return oLimitType;
+			GamsFinger oGamsFinger = new GamsFinger ();
+			oGamsFinger.NactiDataObjektuInternal (oReader, oColumnsMap);
+			return oGamsFinger;
 		}
 
 		/// <summary>

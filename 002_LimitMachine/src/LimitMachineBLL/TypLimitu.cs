@@ -122,11 +122,11 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
         {
             ArrayList seznam = new ArrayList();
 
-            foreach (TypLimitu pl in hashId.Values)
+            foreach (TypLimitu typLimitu in hashId.Values)
             {
-                if (pl.IsValid || !bPouzeNezrusene)
+                if (typLimitu.IsValid || !bPouzeNezrusene)
                 {
-                    seznam.Add(pl);
+                    seznam.Add(typLimitu);
                 }
             }
 
@@ -175,15 +175,15 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 
         private static void RefreshData()
         {
-            ICollection plSeznam = TypLimitu.VratitSeznam(null, null, null);
+            ICollection seznam = TypLimitu.VratitSeznam(null, null, null);
 
-            hashKod = new Hashtable(plSeznam.Count);
-            hashId = new Hashtable(plSeznam.Count);
+            hashKod = new Hashtable(seznam.Count);
+            hashId = new Hashtable(seznam.Count);
 
-            foreach (TypLimitu pl in plSeznam)
+            foreach (TypLimitu typLimitu in seznam)
             {
-                hashKod[pl.m_strKod] = pl;
-                hashId[pl.m_nTypLimituId] = pl;
+                hashKod[typLimitu.m_strKod] = typLimitu;
+                hashId[typLimitu.m_nTypLimituId] = typLimitu;
             }
         }
     }
