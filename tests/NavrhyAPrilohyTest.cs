@@ -42,13 +42,13 @@ namespace LimitMachine.Tests
             ZakladniSubjekt vlastnik = Pomoc.NovySubjekt("Vlastnik");
             ZakladniSubjekt ucast = Pomoc.NovySubjekt("Ucast");
             NavrhVazbaSS navrh = new NavrhVazbaSS(NavrhVazbaSS.NavrhovanaAkce.Pridat, 0, vlastnik.SubjektId, ucast.SubjektId, 2);
-            navrh.Podil = 25;
+            navrh.Podil = 25.123456789;
             navrh.AutorInfoMail = true;
             navrh.CoreData = Pomoc.Cd;
             navrh.Ulozit(null);
 
             NavrhVazbaSS nacteny = (NavrhVazbaSS)Assert.Single(NavrhVazbaSS.VratitSeznamNevyresenychVlastnika(vlastnik.SubjektId));
-            Assert.Equal(25, nacteny.Podil);
+            Assert.Equal(25.123456789, nacteny.Podil);
             Assert.True(nacteny.AutorInfoMail);
             Assert.Equal(0, nacteny.VazbaId);
             Assert.Single(NavrhVazbaSS.VratitSeznamNevyresenychUcasti(ucast.SubjektId));

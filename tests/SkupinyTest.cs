@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Data.OracleClient;
 using calvoLia.LimitMachine.LimitMachineBLL;
+using calvoLia.LimitMachine.LimitMachineDAL;
 using Xunit;
 
 namespace LimitMachine.Tests
@@ -69,6 +71,21 @@ namespace LimitMachine.Tests
             Assert.Single(a.VratitPodilyVeSkupinach(null));
             Assert.Equal(skupina.SubjektId, Essk.VratitHlavniSkupinu(a, null).SubjektId);
             Assert.Null(Essk.VratitHlavniSkupinu(b, null));
+            OracleConnection oConn = OracleHelper.GetConnection();
+            oConn.Open();
+            OracleTransaction oTran = oConn.BeginTransaction();
+            try
+            {
+                Essk nova = new Essk(Pomoc.Jmeno("Transakce")) { CoreData = Pomoc.Cd, CountryOfRiskId = skupina.CountryOfRiskId };
+                nova.Ulozit(oTran);
+                nova.PridatPrvek(b, 100, 1, (int)DuvodVazbyMS.Type.OWNERSHIP, oTran);
+                Assert.Equal(nova.Nazev, Essk.VratitHlavniSkupinu(b, oTran).Nazev);
+            }
+            finally
+            {
+                oTran.Rollback();
+                oConn.Close();
+            }
             Assert.False(skupina.JeMozneOdebratSubjekt(a, null));
             Assert.True(MnozinovySubjekt.OveritVazby(skupina.TypMnoziny, new ArrayList(skupina.VratitSeznamVazeb(true, null, null, null))));
 

@@ -398,8 +398,8 @@ namespace calvoLia.LimitMachine.LimitMachineBLL {
             else {
                 paramPodmienka = new OracleParameter("aPodminka", strPodminka);
             }
-            param.Direction = ParameterDirection.Input;
-            param.DbType = DbType.String;
+            paramPodmienka.Direction = ParameterDirection.Input;
+            paramPodmienka.DbType = DbType.String;
             pole[1] = paramPodmienka;
 
             OracleParameter paramRazeni;
@@ -409,8 +409,8 @@ namespace calvoLia.LimitMachine.LimitMachineBLL {
             else {
                 paramRazeni = new OracleParameter("aRazeni", strRazeni);
             }
-            param.Direction = ParameterDirection.Input;
-            param.DbType = DbType.String;
+            paramRazeni.Direction = ParameterDirection.Input;
+            paramRazeni.DbType = DbType.String;
             pole[2] = paramRazeni;
 
             OracleParameter paramCursor = new OracleParameter();

@@ -149,7 +149,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 				{
 					if (prvek.PriznakVazby > 0 ) 
 					{
-						oEssk = new Essk(prvek.MnozinaId,null);
+						oEssk = new Essk(prvek.MnozinaId,oTran);
 						break;
 					}
 
@@ -171,10 +171,10 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 			int count = podily.GetLength(0);
 			if (count == 0) return true;
 			bool ok = false;
-			float soucet = 0;
+			double soucet = 0;
 
 			for (int i = 0; i < count; i++)
-				soucet += float.Parse ( podily.GetValue(i).ToString() );
+				soucet += double.Parse ( podily.GetValue(i).ToString() );
 
 			if ( (Math.Abs(soucet - 100) <= 0.001) || (soucet == 0) ) ok = true;
 			

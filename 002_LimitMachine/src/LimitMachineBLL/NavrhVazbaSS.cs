@@ -272,7 +272,7 @@ namespace calvoLia.LimitMachine.LimitMachineBLL
 			if( ! oReader.IsDBNull(VratPoradiSloupce(H_S_TYP_VAZBY_ID,oColumnsMap )))
 				m_nTypVazbyId = oReader.GetInt32(VratPoradiSloupce(H_S_TYP_VAZBY_ID,oColumnsMap ));
 
-			m_fPodil = oReader.GetFloat(VratPoradiSloupce(H_S_PODIL,oColumnsMap ));
+			m_fPodil = oReader.GetDouble(VratPoradiSloupce(H_S_PODIL,oColumnsMap ));
 			
 			m_strPoznamka = "";
 			if( ! oReader.IsDBNull(VratPoradiSloupce(H_S_POZNAMKA,oColumnsMap )))
