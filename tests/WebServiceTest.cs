@@ -3,6 +3,7 @@ using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Threading;
 using System.Web;
 using System.Web.Services.Protocols;
 using System.Xml;
@@ -99,6 +100,7 @@ namespace LimitMachine.Tests
             Assert.Equal("OWNERSHIP", Uzly(clen, "{VazbaDuvodCode}")[0].InnerText);
 
             Assert.Equal("SystemError", Stav(Volat("GetGroup", "<GroupIdentifier><Source>CRM</Source><Value>1</Value></GroupIdentifier>")));
+            Assert.Equal("SystemError", Stav(Volat("GetGroup", "")));
         }
 
         [Fact]
@@ -112,6 +114,7 @@ namespace LimitMachine.Tests
             doc = Volat("GetGroupBySubject", "<SubjectIdentifier><Source>SIEBEL</Source><Value>7001</Value></SubjectIdentifier><GroupType>SUBGCC</GroupType>");
             Assert.Equal(0, Uzly(doc, "//{Group}[{Code}='" + skupina.Kod + "']").Count);
             Assert.Equal("SystemError", Stav(Volat("GetGroupBySubject", "<SubjectIdentifier><Source>SIEBEL</Source><Value>7001</Value></SubjectIdentifier><GroupType>XYZ</GroupType>")));
+            Assert.Equal("SystemError", Stav(Volat("GetGroupBySubject", "<GroupType>GCC</GroupType>")));
         }
 
         [Fact]
@@ -127,6 +130,7 @@ namespace LimitMachine.Tests
 
             doc = Volat("GetSubjectRelationship", "<SubjectIdentifier><Source>SIEBEL</Source><Value>7003</Value></SubjectIdentifier><RelationshipDirection>SUPERORDINATE</RelationshipDirection>");
             Assert.Equal(0, Uzly(doc, "//{SubordinateSubjectIdentifier}[{Value}='1004']").Count);
+            Assert.Equal("SystemError", Stav(Volat("GetSubjectRelationship", "<RelationshipDirection>SUBORDINATE</RelationshipDirection>")));
         }
 
         [Fact]
@@ -147,6 +151,24 @@ namespace LimitMachine.Tests
             while (!File.Exists(Path.Combine(adresar.FullName, "run.sh")))
                 adresar = adresar.Parent;
             Assert.Contains("GetGroup\t(null)\t" + id, File.ReadAllText(Path.Combine(adresar.FullName, ".run", "SubjebelleTixService.log")));
+
+            // souběžná volání zapisují do téhož logu a každé vrátí stav
+            ServicePointManager.DefaultConnectionLimit = 20;
+            int chyb = 0;
+            Thread[] vlakna = new Thread[20];
+            for (int i = 0; i < vlakna.Length; i++)
+            {
+                vlakna[i] = new Thread(() =>
+                {
+                    for (int j = 0; j < 15; j++)
+                        if (Uzly(Volat("GetGroup", "<GroupIdentifier><Value>" + id + "</Value></GroupIdentifier>"), "//{Fault}").Count > 0)
+                            Interlocked.Increment(ref chyb);
+                });
+                vlakna[i].Start();
+            }
+            foreach (Thread vlakno in vlakna)
+                vlakno.Join();
+            Assert.Equal(0, chyb);
         }
 
         [Fact]

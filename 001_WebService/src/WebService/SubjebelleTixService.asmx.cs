@@ -45,7 +45,7 @@ namespace SubjebelleTix.WebService
             out SubjebelleTix.Base.Model.Group[] groupList
             )
         {
-            WriteLog("SearchGroup\t" + mask.Length.ToString() + "\t" + maxCount.ToString());
+            WriteLog("SearchGroup\t" + mask?.Length.ToString() + "\t" + maxCount.ToString());
 
             groupList = null;
             Framework.WebService.Status status = new Framework.WebService.Status(Framework.WebService.Status.StatusCode.OK);
@@ -109,8 +109,8 @@ namespace SubjebelleTix.WebService
             out SubjebelleTix.Base.Model.Group group
             )
         {
-            WriteLog("GetGroup\t" + (String.IsNullOrEmpty(groupIdentifier.Source) ? "(null)" : groupIdentifier.Source.ToString())
-                + "\t" + groupIdentifier.Value.ToString());
+            WriteLog("GetGroup\t" + (String.IsNullOrEmpty(groupIdentifier?.Source) ? "(null)" : groupIdentifier.Source.ToString())
+                + "\t" + groupIdentifier?.Value.ToString());
 
             group = null;
             Framework.WebService.Status status = new Framework.WebService.Status(Framework.WebService.Status.StatusCode.OK);
@@ -196,8 +196,8 @@ namespace SubjebelleTix.WebService
             out SubjebelleTix.Base.Model.Group[] groupList
             )
         {
-            WriteLog("GetGroupBySubject\t" + (String.IsNullOrEmpty(subjectIdentifier.Source) ? "(null)" : subjectIdentifier.Source.ToString())
-                + "\t" + subjectIdentifier.Value.ToString());
+            WriteLog("GetGroupBySubject\t" + (String.IsNullOrEmpty(subjectIdentifier?.Source) ? "(null)" : subjectIdentifier.Source.ToString())
+                + "\t" + subjectIdentifier?.Value.ToString());
 
             groupList = null;
             Framework.WebService.Status status = new Framework.WebService.Status(Framework.WebService.Status.StatusCode.OK);
@@ -283,8 +283,8 @@ namespace SubjebelleTix.WebService
             out SubjebelleTix.Base.Model.SubjectRelationship[] subjectRelationshipList
             )
         {
-            WriteLog("GetSubjectRelationship\t" + (String.IsNullOrEmpty(subjectIdentifier.Source) ? "(null)" : subjectIdentifier.Source.ToString())
-                + "\t" + subjectIdentifier.Value.ToString());
+            WriteLog("GetSubjectRelationship\t" + (String.IsNullOrEmpty(subjectIdentifier?.Source) ? "(null)" : subjectIdentifier.Source.ToString())
+                + "\t" + subjectIdentifier?.Value.ToString());
 
             subjectRelationshipList = null;
             Framework.WebService.Status status = new Framework.WebService.Status(Framework.WebService.Status.StatusCode.OK);
@@ -363,12 +363,15 @@ namespace SubjebelleTix.WebService
         static NameValueCollection TypMnozinyTranslate = new NameValueCollection() { { "1", "SUBGCC" }, { "2", "GCC" } };
 
 
+        static readonly object LogLock = new object();
+
         private void WriteLog(string message)
         {
             string logFileName = ConfigurationManager.AppSettings["LogFile"];
 
             if (!String.IsNullOrEmpty(logFileName))
             {
+                lock (LogLock)
                 using (StreamWriter sw = new StreamWriter(logFileName, true, System.Text.Encoding.Default))
                 {
                     sw.WriteLine(DateTime.Now.ToString("s") + "\t" + message);
